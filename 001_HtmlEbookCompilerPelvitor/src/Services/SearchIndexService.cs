@@ -15,9 +15,9 @@ namespace HtmlEbookCompilerPelvitor.Services
         /// <summary>
         /// Script and style blocks are removed whole first, so their code does not land in the
         /// index once tags are stripped; the backreference pairs each open tag with its own close
-        /// tag.
+        /// tag. Singleline lets a block span several lines.
         /// </summary>
-        private static readonly Regex ScriptOrStyleRegex = new Regex(@"<(script|style)[^>]*?>.*?</\1>", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+        private static readonly Regex ScriptOrStyleRegex = new Regex(@"<(script|style)[^>]*?>.*?</\1>", RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.Compiled);
         private static readonly Regex TagRegex = new Regex(@"<[^>]+>", RegexOptions.Compiled);
         private static readonly Regex WhitespaceRegex = new Regex(@"\s+", RegexOptions.Compiled);
 

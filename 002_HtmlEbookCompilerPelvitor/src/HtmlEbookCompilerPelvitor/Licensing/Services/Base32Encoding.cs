@@ -20,7 +20,8 @@ namespace HtmlEbookCompilerPelvitor.Licensing.Services
             }
 
             var output = new StringBuilder((int)Math.Ceiling(data.Length / 5.0) * 8);
-            var currentByte = data[0];
+            // An int, so the bits left over from one byte survive when the next is shifted in.
+            int currentByte = data[0];
             var index = 1;
             var remainingBits = 8;
 
@@ -32,7 +33,7 @@ namespace HtmlEbookCompilerPelvitor.Licensing.Services
                 {
                     if (index < data.Length)
                     {
-                        currentByte = (byte)((currentByte << 8) | (data[index++] & 0xff));
+                        currentByte = (currentByte << 8) | (data[index++] & 0xff);
                         remainingBits += 8;
                     }
                     else
