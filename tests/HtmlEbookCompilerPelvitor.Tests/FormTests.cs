@@ -54,7 +54,7 @@ namespace HtmlEbookCompilerPelvitor.Tests
                 var project = CompileTests.NewProject(folder);
                 var projectPath = Path.Combine(folder.Path, "book.pelvitor");
                 new ProjectStorageService().Save(projectPath, project);
-                var compile = FormAccess.Field<Button>(form, "_compileButton");
+                var compile = FormAccess.Button(form, UiStrings.MainCompileButton());
                 var messages = FormAccess.Field<TextBox>(form, "_messageBox");
                 form.Show();
 

@@ -20,7 +20,6 @@ namespace HtmlEbookCompilerPelvitor.UI
         private readonly Label _statusLabel = new Label { Dock = DockStyle.Top, Height = 28, TextAlign = ContentAlignment.MiddleLeft };
         private readonly Label _projectLabel = new Label { Dock = DockStyle.Top, Height = 28, TextAlign = ContentAlignment.MiddleLeft };
         private readonly TextBox _messageBox = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
-        private readonly Button _compileButton;
         private ProjectModel _project;
 
         public MainForm(LicensingService licensingService, CompileService compileService, ProjectStorageService projectStorageService, SourceScanService sourceScanService, PasswordService passwordService)
@@ -39,8 +38,7 @@ namespace HtmlEbookCompilerPelvitor.UI
             commands.Controls.Add(CreateCommand(UiStrings.MainOpenButton(), OnOpenClick));
             commands.Controls.Add(CreateCommand(UiStrings.MainSaveButton(), OnSaveClick));
             commands.Controls.Add(CreateCommand(UiStrings.MainEditButton(), OnEditClick));
-            _compileButton = CreateCommand(UiStrings.MainCompileButton(), OnCompileClick);
-            commands.Controls.Add(_compileButton);
+            commands.Controls.Add(CreateCommand(UiStrings.MainCompileButton(), OnCompileClick));
             commands.Controls.Add(CreateCommand(UiStrings.MainRegisterButton(), OnRegisterClick));
             // Docking is laid out from the last added control backwards, so the commands end up
             // on top, then the status and project lines, and the messages fill the rest.
