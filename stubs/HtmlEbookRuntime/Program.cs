@@ -41,7 +41,7 @@ namespace HtmlEbookRuntime
                 archive.ExtractToDirectory(folder);
             }
 
-            var manifest = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(File.ReadAllText(Path.Combine(folder, "manifest.json"), Encoding.UTF8));
+            var manifest = new JavaScriptSerializer { MaxJsonLength = int.MaxValue }.Deserialize<Dictionary<string, object>>(File.ReadAllText(Path.Combine(folder, "manifest.json"), Encoding.UTF8));
             Console.WriteLine(manifest["Title"]);
             Console.WriteLine(Path.Combine(folder, "content", Convert.ToString(manifest["MainPage"]).Replace('/', Path.DirectorySeparatorChar)));
             return 0;

@@ -83,19 +83,42 @@ namespace HtmlEbookCompilerPelvitor.Tests
                 Assert.Equal(new PasswordService().HashPassword("open-sesame"), manifest.Passwords.Single().PasswordHash);
                 Assert.DoesNotContain("open-sesame", manifestText);
                 Assert.Equal("chapters/two.html", manifest.ProtectedEntries.Single().RelativePath);
-                Assert.Contains("\"PWD-001\"", File.ReadAllText(project.PasswordListExportPath));
+                var passwordList = File.ReadAllText(project.PasswordListExportPath);
+                Assert.Contains("\"PWD-001\",\"one\",\"" + new PasswordService().HashPassword("open-sesame") + "\"", passwordList);
+                Assert.DoesNotContain("open-sesame", passwordList);
 
                 // The compiled book opens through the runtime template it was built from.
-                var start = new ProcessStartInfo("mono", "\"" + project.OutputExePath + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
-                using (var process = Process.Start(start))
-                {
-                    var lines = process.StandardOutput.ReadToEnd().Split('\n').Select(l => l.Trim()).ToArray();
-                    process.WaitForExit();
-                    Assert.Equal(0, process.ExitCode);
-                    Assert.Equal("My Title", lines[0]);
-                    Assert.True(File.Exists(lines[1]), lines[1]);
-                    Assert.EndsWith(Path.Combine("content", "index.html"), lines[1]);
-                }
+                var lines = OpenBook(project.OutputExePath);
+                Assert.Equal("My Title", lines[0]);
+                Assert.True(File.Exists(lines[1]), lines[1]);
+                Assert.EndsWith(Path.Combine("content", "index.html"), lines[1]);
+            }
+        }
+
+        [Fact]
+        public void CompileBuildsABookWhoseSearchIndexPassesTwoMillionCharacters()
+        {
+            using (var folder = new TempFolder())
+            {
+                var project = NewProject(folder);
+                folder.Write("src/long.html", "<p>" + string.Join(" ", Enumerable.Repeat("word", 450000)) + "</p>");
+
+                var result = NewCompileService().Compile(project, true);
+
+                Assert.True(result.Success, result.Message);
+                Assert.Equal("My Title", OpenBook(project.OutputExePath)[0]);
+            }
+        }
+
+        private static string[] OpenBook(string path)
+        {
+            var start = new ProcessStartInfo("mono", "\"" + path + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var process = Process.Start(start))
+            {
+                var lines = process.StandardOutput.ReadToEnd().Split('\n').Select(l => l.Trim()).ToArray();
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+                return lines;
             }
         }
 

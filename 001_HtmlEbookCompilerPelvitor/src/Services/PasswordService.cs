@@ -64,7 +64,7 @@ namespace HtmlEbookCompilerPelvitor.Services
                     "\"{0}\",\"{1}\",\"{2}\",\"{3}\"",
                     Csv(rule.Id),
                     Csv(rule.Label),
-                    Csv(rule.Password),
+                    Csv(HashPassword(rule.Password)),
                     Csv(rule.Notes)));
             }
 

@@ -152,11 +152,12 @@ namespace HtmlEbookCompilerPelvitor.Services
 
         /// <summary>
         /// Writes UTF-8 without a byte order mark. JavaScriptSerializer ignores the DataMember
-        /// orders, so field order in the file follows its own rules.
+        /// orders, so field order in the file follows its own rules. Its length limit is lifted,
+        /// so a large search index does not fail the build.
         /// </summary>
         private static void WriteJson<T>(string filePath, T value)
         {
-            var serializer = new JavaScriptSerializer();
+            var serializer = new JavaScriptSerializer { MaxJsonLength = int.MaxValue };
             var json = serializer.Serialize(value);
             File.WriteAllText(filePath, json, new UTF8Encoding(false));
         }

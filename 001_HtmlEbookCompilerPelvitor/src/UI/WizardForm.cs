@@ -329,8 +329,16 @@ namespace HtmlEbookCompilerPelvitor.UI
             }
         }
 
+        /// <summary>
+        /// The summary is rebuilt whenever its tab is shown, also when its header is clicked, so
+        /// it never lags behind the fields.
+        /// </summary>
         private void OnTabSelectionChanged(object sender, EventArgs e)
         {
+            if (_tabs.SelectedIndex == _tabs.TabPages.Count - 1)
+            {
+                _summaryBox.Text = BuildSummary();
+            }
             UpdateButtons();
         }
 
