@@ -31,14 +31,14 @@ namespace HtmlEbookCompilerPelvitor.Services
             // Sorting by full path ignoring case gives a stable order, which fixes the order
             // numbers assigned in the default table of contents.
             return Directory.GetFiles(project.SourceFolder, "*.*", SearchOption.AllDirectories)
-                .Select(function => new FileInfo(function))
-                .OrderBy(function => function.FullName, StringComparer.OrdinalIgnoreCase)
-                .Select(function => new SourceFileEntry
+                .Select(path => new FileInfo(path))
+                .OrderBy(info => info.FullName, StringComparer.OrdinalIgnoreCase)
+                .Select(info => new SourceFileEntry
                 {
-                    AbsolutePath = function.FullName,
-                    RelativePath = GetRelativePath(project.SourceFolder, function.FullName),
-                    IsHtml = HtmlExtensions.Contains(function.Extension, StringComparer.OrdinalIgnoreCase),
-                    Length = function.Length
+                    AbsolutePath = info.FullName,
+                    RelativePath = GetRelativePath(project.SourceFolder, info.FullName),
+                    IsHtml = HtmlExtensions.Contains(info.Extension, StringComparer.OrdinalIgnoreCase),
+                    Length = info.Length
                 })
                 .ToList();
         }
@@ -50,12 +50,12 @@ namespace HtmlEbookCompilerPelvitor.Services
         public List<TableOfContentsItem> BuildDefaultTableOfContents(ProjectModel project, IEnumerable<SourceFileEntry> files)
         {
             return files
-                .Where(function => function.IsHtml)
-                .Select((function, index) => new TableOfContentsItem
+                .Where(file => file.IsHtml)
+                .Select((file, index) => new TableOfContentsItem
                 {
                     Order = index + 1,
-                    RelativePath = function.RelativePath,
-                    Title = Path.GetFileNameWithoutExtension(function.RelativePath)
+                    RelativePath = file.RelativePath,
+                    Title = Path.GetFileNameWithoutExtension(file.RelativePath)
                 })
                 .ToList();
         }
