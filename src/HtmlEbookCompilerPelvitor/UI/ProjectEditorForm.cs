@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -68,7 +69,7 @@ namespace HtmlEbookCompilerPelvitor.UI
             _filesListView.Columns.Add(AppStrings.뜌(), 90);
 
             BuildTabs();
-            StyleConnect();
+            BuildFooter();
             Controls.Add(_tabs);
             // Fields are filled in Load rather than here. At that point the whole control tree
             // exists, and RefreshSourceFiles can populate the list and combo box.
@@ -87,7 +88,7 @@ namespace HtmlEbookCompilerPelvitor.UI
             _tabs.TabPages.Add(CreateBuildPage());
         }
 
-        private void StyleConnect()
+        private void BuildFooter()
         {
             var bottom = new FlowLayoutPanel
             {
@@ -134,18 +135,18 @@ namespace HtmlEbookCompilerPelvitor.UI
             var layout = CreateFieldLayout();
             AddField(layout, AppStrings.뜷(), _sourceFolderTextBox, 0);
             AddField(layout, AppStrings.뜞(), _mainPageComboBox, 1);
-            var hintButton = new Button
+            var refreshButton = new Button
             {
                 Text = AppStrings.뛬(),
                 Dock = DockStyle.Top,
                 Height = 32
             };
-            hintButton.Click += OnRefreshClick;
+            refreshButton.Click += OnRefreshClick;
             // The top panel holds the folder and start-page fields plus the refresh button. The
             // file list fills the rest.
             var split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal, SplitterDistance = 110 };
             split.Panel1.Controls.Add(layout);
-            split.Panel1.Controls.Add(hintButton);
+            split.Panel1.Controls.Add(refreshButton);
             split.Panel2.Controls.Add(_filesListView);
             page.Controls.Add(split);
             return page;
@@ -153,8 +154,7 @@ namespace HtmlEbookCompilerPelvitor.UI
 
         private TabPage CreateTableOfContentsPage()
         {
-            var page = new TabPage(AppStrings.뜽()) { Controls = { _tableOfContentsGrid } };
-            return page;
+            return new TabPage(AppStrings.뜽()) { Controls = { _tableOfContentsGrid } };
         }
 
         private TabPage CreatePasswordsPage()
@@ -279,11 +279,11 @@ namespace HtmlEbookCompilerPelvitor.UI
             RefreshSourceFiles();
             // Grid columns follow the property order used here, and SaveProject reads cells by the
             // same indexes. Changing one side requires changing the other.
-            FillGrid(_tableOfContentsGrid, _project.TableOfContents.Select(q => new object[] { q.Order, q.Title, q.RelativePath }));
-            FillGrid(_passwordRulesGrid, _project.PasswordRules.Select(q => new object[] { q.Id, q.Label, q.Password, q.Notes }));
+            FillGrid(_tableOfContentsGrid, _project.TableOfContents.Select(item => new object[] { item.Order, item.Title, item.RelativePath }));
+            FillGrid(_passwordRulesGrid, _project.PasswordRules.Select(rule => new object[] { rule.Id, rule.Label, rule.Password, rule.Notes }));
             // Password ids are shown joined in a single cell so they can be edited as text.
             // SaveProject splits them again on ';' or ','. A null id list shows as an empty cell.
-            FillGrid(_protectedPagesGrid, _project.ProtectedPages.Select(q => new object[] { q.RelativePath, q.SectionId, q.DisplayName, string.Join(AppStrings.뛢뜣(), q.PasswordIds ?? Enumerable.Empty<string>()) }));
+            FillGrid(_protectedPagesGrid, _project.ProtectedPages.Select(page => new object[] { page.RelativePath, page.SectionId, page.DisplayName, string.Join(AppStrings.뛢뜣(), page.PasswordIds ?? Enumerable.Empty<string>()) }));
         }
 
         /// <summary>
@@ -369,46 +369,46 @@ namespace HtmlEbookCompilerPelvitor.UI
             // The new-row placeholder is skipped, and rows whose path is blank are dropped. An
             // Order that is not a valid integer becomes 0, so "x" and "" both sort as 0.
             _project.TableOfContents = _tableOfContentsGrid.Rows.Cast<DataGridViewRow>()
-                .Where(q => !q.IsNewRow)
-                .Select(q => new TableOfContentsItem
+                .Where(row => !row.IsNewRow)
+                .Select(row => new TableOfContentsItem
                 {
-                    Order = ParseInt(q.Cells[0].Value, 0),
-                    Title = Convert.ToString(q.Cells[1].Value),
-                    RelativePath = Convert.ToString(q.Cells[2].Value)
+                    Order = ParseInt(row.Cells[0].Value, 0),
+                    Title = Convert.ToString(row.Cells[1].Value),
+                    RelativePath = Convert.ToString(row.Cells[2].Value)
                 })
-                .Where(q => !string.IsNullOrWhiteSpace(q.RelativePath))
+                .Where(item => !string.IsNullOrWhiteSpace(item.RelativePath))
                 .ToList();
 
             // Rules without an Id are discarded. Other blank cells are kept as empty strings.
             _project.PasswordRules = _passwordRulesGrid.Rows.Cast<DataGridViewRow>()
-                .Where(q => !q.IsNewRow)
-                .Select(q => new PasswordRule
+                .Where(row => !row.IsNewRow)
+                .Select(row => new PasswordRule
                 {
-                    Id = Convert.ToString(q.Cells[0].Value),
-                    Label = Convert.ToString(q.Cells[1].Value),
-                    Password = Convert.ToString(q.Cells[2].Value),
-                    Notes = Convert.ToString(q.Cells[3].Value)
+                    Id = Convert.ToString(row.Cells[0].Value),
+                    Label = Convert.ToString(row.Cells[1].Value),
+                    Password = Convert.ToString(row.Cells[2].Value),
+                    Notes = Convert.ToString(row.Cells[3].Value)
                 })
-                .Where(q => !string.IsNullOrWhiteSpace(q.Id))
+                .Where(rule => !string.IsNullOrWhiteSpace(rule.Id))
                 .ToList();
 
             // Each protected page's password ids come back from one text cell. It is split on ';'
             // or ',', and every piece is trimmed with blanks dropped, so "a; b,,c" becomes [a, b,
             // c]. An id that itself contains ';' or ',' will not survive a load/save round trip.
             _project.ProtectedPages = _protectedPagesGrid.Rows.Cast<DataGridViewRow>()
-                .Where(q => !q.IsNewRow)
-                .Select(q => new ProtectedPageRule
+                .Where(row => !row.IsNewRow)
+                .Select(row => new ProtectedPageRule
                 {
-                    RelativePath = Convert.ToString(q.Cells[0].Value),
-                    SectionId = Convert.ToString(q.Cells[1].Value),
-                    DisplayName = Convert.ToString(q.Cells[2].Value),
-                    PasswordIds = (Convert.ToString(q.Cells[3].Value) ?? string.Empty)
+                    RelativePath = Convert.ToString(row.Cells[0].Value),
+                    SectionId = Convert.ToString(row.Cells[1].Value),
+                    DisplayName = Convert.ToString(row.Cells[2].Value),
+                    PasswordIds = (Convert.ToString(row.Cells[3].Value) ?? string.Empty)
                         .Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries)
                         .Select(id => id.Trim())
                         .Where(id => id.Length > 0)
                         .ToList()
                 })
-                .Where(q => !string.IsNullOrWhiteSpace(q.RelativePath))
+                .Where(page => !string.IsNullOrWhiteSpace(page.RelativePath))
                 .ToList();
         }
 
@@ -446,7 +446,7 @@ namespace HtmlEbookCompilerPelvitor.UI
         /// Clears first, so refilling never appends to old rows. Each array must match the grid's
         /// column count and order.
         /// </summary>
-        private static void FillGrid(DataGridView grid, System.Collections.Generic.IEnumerable<object[]> rows)
+        private static void FillGrid(DataGridView grid, IEnumerable<object[]> rows)
         {
             grid.Rows.Clear();
             foreach (var row in rows)
