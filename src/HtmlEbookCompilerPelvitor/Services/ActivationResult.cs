@@ -1,7 +1,3 @@
-using Microsoft.Win32;
-using HtmlEbookCompilerPelvitor.Models;
-using HtmlEbookCompilerPelvitor.Services;
-
 namespace HtmlEbookCompilerPelvitor.Services
 {
     /// <summary>

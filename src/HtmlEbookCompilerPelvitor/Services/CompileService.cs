@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using HtmlEbookCompilerPelvitor.Constants;
 using HtmlEbookCompilerPelvitor.Models;
 
 namespace HtmlEbookCompilerPelvitor.Services
@@ -134,7 +137,7 @@ namespace HtmlEbookCompilerPelvitor.Services
             using (var writer = new BinaryWriter(stream))
             {
                 byte[] hash;
-                using (var sha = System.Security.Cryptography.SHA256.Create())
+                using (var sha = SHA256.Create())
                 {
                     hash = sha.ComputeHash(payload);
                 }
@@ -145,7 +148,7 @@ namespace HtmlEbookCompilerPelvitor.Services
             }
         }
 
-        private static readonly byte[] Marker = System.Text.Encoding.ASCII.GetBytes(HtmlEbookCompilerPelvitor.Constants.AppConstants.Runtime.PayloadMarkerText);
+        private static readonly byte[] Marker = Encoding.ASCII.GetBytes(AppConstants.Runtime.PayloadMarkerText);
 
         private static void VerifyPayload(string exePath, int expectedLength)
         {

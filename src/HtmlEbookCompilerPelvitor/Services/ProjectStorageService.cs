@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization.Json;
 using System.Text;
@@ -62,9 +63,9 @@ namespace HtmlEbookCompilerPelvitor.Services
             project.RuntimeUi = project.RuntimeUi ?? new ProjectModel().RuntimeUi;
             project.RuntimeUi.Theme = project.RuntimeUi.Theme ?? new ProjectModel().RuntimeUi.Theme;
             project.Rebranding = project.Rebranding ?? new RebrandingSettings();
-            project.PasswordRules = project.PasswordRules ?? new System.Collections.Generic.List<PasswordRule>();
-            project.ProtectedPages = project.ProtectedPages ?? new System.Collections.Generic.List<ProtectedPageRule>();
-            project.TableOfContents = project.TableOfContents ?? new System.Collections.Generic.List<TableOfContentsItem>();
+            project.PasswordRules = project.PasswordRules ?? new List<PasswordRule>();
+            project.ProtectedPages = project.ProtectedPages ?? new List<ProtectedPageRule>();
+            project.TableOfContents = project.TableOfContents ?? new List<TableOfContentsItem>();
         }
     }
 }

@@ -202,7 +202,7 @@ namespace HtmlEbookCompilerPelvitor.UI
             // A throwaway model carrying only the folder is enough for the scan. Only HTML entries
             // are offered as the start page.
             var files = _sourceScanService.Scan(new ProjectModel { SourceFolder = _sourceFolderBox.Text });
-            foreach (var file in files.Where(delegate(SourceFileEntry item) { return item.IsHtml; }))
+            foreach (var file in files.Where(item => item.IsHtml))
             {
                 _mainPageCombo.Items.Add(file.RelativePath);
             }
